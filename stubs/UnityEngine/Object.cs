@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        public string name;
         public Transform transform;
         internal List<Component> components = new List<Component>();
         internal List<GameObject> children = new List<GameObject>();
@@ -47,7 +46,6 @@ namespace UnityEngine
 
         public GameObject(string name, GameObject parent = null)
         {
-            this.name = name;
             this.parent = parent;
             parent?.children.Add(this);
             transform = AddComponent<Transform>();
