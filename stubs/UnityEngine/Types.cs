@@ -55,7 +55,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogError(object message) => Console.WriteLine(message);
+        public static void LogError(object message) => Log(message);
     }
 
     // The host sets the mouse (screen pixels, origin bottom-left) and whether button 0 is held before each frame.
@@ -78,7 +78,7 @@ namespace UnityEngine
     // An orthographic camera centred on the origin: orthographicSize world units from the centre to the top.
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
+        const float orthographicSize = 5;
         public RenderTexture targetTexture;
 
         public static Camera main => Host.Objects().Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
