@@ -115,6 +115,8 @@ namespace UnityEngine
     {
         public int width, height;
 
+        public static RenderTexture active;
+
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture { width = width, height = height };
 
         public static void ReleaseTemporary(RenderTexture temp) { }

@@ -79,7 +79,9 @@ public class GameManager : MonoBehaviour
             Texture2D renderResult = new Texture2D(targetTexture.width, targetTexture.height, TextureFormat.ARGB32, false);
             Rect rect = new Rect(0, 0, targetTexture.width, targetTexture.height);
 
+            RenderTexture.active = targetTexture;
             renderResult.ReadPixels(rect, 0, 0);
+            RenderTexture.active = null;
 
             byte[] byteArray = renderResult.EncodeToPNG();
             System.IO.File.WriteAllBytes(path + testName + ".png", byteArray);
