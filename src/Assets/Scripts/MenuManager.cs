@@ -22,9 +22,7 @@ public class MenuManager : MonoBehaviour
 
     private void CheckFolder()
     {
-        string path = "";
-
-        path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).Replace(@"\", "/");
+        string path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).Replace(@"\", "/");
         path += "/Experimentos Demo Lab/" + folderName + "/";
 
         try
@@ -63,8 +61,7 @@ public class MenuManager : MonoBehaviour
             }
             else
             {
-                string path = "";
-                path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).Replace(@"\", "/");
+                string path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).Replace(@"\", "/");
                 path += "/Experimentos Demo Lab/" + folderName + "/" + inputs[0].text + "/";
 
                 if (Directory.Exists(path))
