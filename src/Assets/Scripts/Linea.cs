@@ -54,9 +54,9 @@ public class Linea : MonoBehaviour
         lastPoint = punto;
     }
 
-    private void OnTriggerEnter2D(Collider2D col)
+    private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (col.TryGetComponent<Index>(out actual))
+        if (collision.TryGetComponent<Index>(out actual))
         {
             if (!actual.Checked)
             {
